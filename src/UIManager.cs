@@ -1,0 +1,206 @@
+using UnityEngine;
+using UnityEngine.UI;
+using DG.Tweening;
+using LitJson;
+
+/// <summary>
+/// Creates pieces from the buttons. currentObj is the most recently created piece.
+/// </summary>
+public class UIManager : MonoBehaviour
+{
+    [Header("UnitPrefab")]
+    public GameObject turn8;
+    public GameObject turn3;
+    public GameObject turn1;
+    public GameObject line50;
+    public GameObject line30;
+    public GameObject line15;
+    public GameObject line6;
+    public GameObject line3;
+    public GameObject lineNode;
+    public GameObject cross;
+    public Text angle;
+    public Text noticeText;
+    [Header("CreatButton")]
+    public Button turn8Btn;
+    public Button turn3Btn;
+    public Button turn1Btn;
+    public Button line50Btn;
+    public Button line30Btn;
+    public Button line15Btn;
+    public Button line6Btn;
+    public Button line3Btn;
+    public Button lineNodeBtn;
+    public Button crossBtn;
+    [Header("CreatPostion")]
+    public Vector3 creatPostion;
+    public Button save;
+    public Button load;
+    public GameObject levelRoot;
+    public GameObject unitRoot;
+    public GameObject currentObj;
+    [Header("SavePage")]
+    public Transform savePage;
+    public Button confirmButton;
+    public InputField nameInput;
+    public Button closeButton;
+    [Header("user")]
+    public GameObject cy;
+    public InputField lengthInput;
+    public Button creatBtn;
+    public Material red;
+    [Header("LoadPage")]
+    public Transform loadPage;
+    public Button loadConfirmButton;
+    public InputField loadNameInput;
+    public Button loadCloseButton;
+
+    ClickController controller;
+    // Start is called before the first frame update
+    void Start()
+    {
+        levelRoot = GameObject.Find("LevelRoot");
+        controller = transform.GetComponent<ClickController>();
+        CreatPrefabRegister();
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+    private void CreatPrefabRegister()
+    {
+        UIUtil.BtnRegister(creatBtn, () =>
+        {
+            // int.Parse throws on empty or non-numeric input, and nothing is created.
+            CreatUserNode(int.Parse(lengthInput.text));
+        });
+        turn8Btn.onClick.AddListener(() =>
+        {
+            CreatNewNode(turn8);
+        });
+        turn3Btn.onClick.AddListener(() =>
+        {
+           // This does not touch currentObj, so an earlier unplaced piece is left in the scene.
+           GameObject temp= Instantiate(turn3, new Vector3(creatPostion.x, turn3.transform.position.y, creatPostion.z), turn3.transform.rotation);
+            temp.transform.SetParent(levelRoot.transform);
+        });
+        turn1Btn.onClick.AddListener(() =>
+        {
+            GameObject temp = Instantiate(turn1, new Vector3(creatPostion.x, turn1.transform.position.y, creatPostion.z), turn1.transform.rotation);
+            temp.transform.SetParent(levelRoot.transform);
+        });
+        line50Btn.onClick.AddListener(() =>
+        {
+            CreatNewNode(line50);
+        });
+        line30Btn.onClick.AddListener(() =>
+        {
+            CreatNewNode(line30);
+        });
+        line15Btn.onClick.AddListener(() =>
+        {
+            CreatNewNode(line15);
+        });
+        line6Btn.onClick.AddListener(() =>
+        {
+            CreatNewNode(line6);
+        });
+        line3Btn.onClick.AddListener(() =>
+        {
+            CreatNewNode(line3);
+        });
+        lineNodeBtn.onClick.AddListener(() =>
+        {
+            CreatNewNode(lineNode);
+        });
+        crossBtn.onClick.AddListener(() =>
+        {
+            CreatNewNode(cross);
+        });
+      
+
+    }
+    void RemoveComponent()
+    {
+        for (int i = 0; i < unitRoot.transform.childCount; i++)
+        {
+            DragObj temp = unitRoot.transform.GetChild(i).GetComponent<DragObj>();
+            DestroyImmediate(temp);
+        }
+    }
+    private void CreatNewNode(GameObject newNodeObj)
+    {
+        // A previous piece still following the mouse is discarded, so at most one unplaced piece
+        // exists. currentObj must carry a DragObj.
+        if (currentObj!=null&&currentObj.GetComponent<DragObj>().isActive==1)
+        {
+            Destroy(currentObj);
+        }
+        // Spawns at creatPostion in X and Z but keeps the prefab's own height and rotation.
+        GameObject tempObj = Instantiate(newNodeObj,new Vector3(creatPostion.x,newNodeObj.transform.position.y, creatPostion.z), newNodeObj.transform.rotation);
+        currentObj = tempObj;
+       
+        tempObj.transform.SetParent(levelRoot.transform);
+    }
+    private void CreatUserNode(int length)
+    {
+        // Below 8 there is no plain segment between the two red ends. With 8 there are 7 segments:
+        // 3 red, 1 plain, 3 red.
+        if (length < 8)
+        {
+            return;
+        }
+        if (currentObj != null && currentObj.GetComponent<DragObj>().isActive == 1)
+        {
+            Destroy(currentObj);
+        }
+        // The root stays at the origin while children are placed, so the world positions set below
+        // equal local ones.
+        GameObject totalRoot = new GameObject();
+        currentObj = totalRoot;
+        controller.allUnitList.Add(totalRoot);
+        // DragObj's Start runs on a later frame, after p1 and p2 below exist, so its Find calls
+        // succeed.
+        totalRoot.AddComponent<DragObj>();
+        totalRoot.transform.position = Vector3.zero;
+        totalRoot.name = "userLine" + length;
+        totalRoot.tag = "unit";
+        totalRoot.transform.SetParent(unitRoot.transform);
+        for (int i=0;i<length-1;i++)
+        {
+            GameObject temp = Instantiate(cy);
+            // Segment i sits 0.2 * i past the prefab's z, less 0.01.
+            float z = temp.transform.position.z + 0.2f * i-0.01f;
+            temp.transform.SetParent(totalRoot.transform);
+            temp.transform.position = new Vector3(temp.transform.position.x, temp.transform.position.y, z);
+            // The three segments at each end are tagged "snode" and coloured red. SubLength and
+            // AddLength shift the far three.
+            if (i==0||i==1||i==2||i==length-2||i==length-3||i==length-4)
+            {
+       
+                temp.transform.tag = "snode";
+                temp.GetComponent<MeshRenderer>().material = red;
+            }
+        }
+        GameObject p1 = new GameObject();
+        p1.name = "p1";
+        p1.transform.SetParent(totalRoot.transform);
+        p1.transform.localPosition = new Vector3(-0.75f, 7.87f, 0.91f);
+        GameObject p2 = new GameObject();
+        p2.name = "p2";
+        p2.transform.SetParent(totalRoot.transform);
+        // p2 marks the far tip. Example: length 8 gives z = 0.89 + 7 * 0.2 = 2.29.
+        p2.transform.localPosition = new Vector3(-0.75f, 7.87f, 0.89f+(length-1)*0.2f);
+
+        // Stored in the controller so the next click can stop the follow coroutine.
+        controller.tempCor = StartCoroutine(totalRoot.GetComponent<DragObj>().objMove());
+        totalRoot.transform.localScale = Vector3.one;
+    }
+ 
+
+    void LoadPrefab(string name)
+    {
+    }
+}
