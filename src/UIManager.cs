@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
@@ -119,7 +120,32 @@ public class UIManager : MonoBehaviour
         {
             CreatNewNode(cross);
         });
-      
+        save.onClick.AddListener(() =>
+        {
+            savePage.gameObject.SetActive(true);
+        });
+        closeButton.onClick.AddListener(() =>
+        {
+            savePage.gameObject.SetActive(false);
+        });
+        confirmButton.onClick.AddListener(() =>
+        {
+            SaveLevel(nameInput.text);
+            savePage.gameObject.SetActive(false);
+        });
+        load.onClick.AddListener(() =>
+        {
+            loadPage.gameObject.SetActive(true);
+        });
+        loadCloseButton.onClick.AddListener(() =>
+        {
+            loadPage.gameObject.SetActive(false);
+        });
+        loadConfirmButton.onClick.AddListener(() =>
+        {
+            LoadPrefab(loadNameInput.text);
+            loadPage.gameObject.SetActive(false);
+        });
 
     }
     void RemoveComponent()
@@ -200,7 +226,55 @@ public class UIManager : MonoBehaviour
     }
  
 
+    /// <summary>
+    /// One saved piece: the prefab it came from ("userLine" with its length for a user line) and its pose.
+    /// </summary>
+    public class SaveUnit
+    {
+        public string prefab;
+        public int length;
+        public double x, y, z, rx, ry, rz;
+    }
+
+    /// <summary>
+    /// Saves the pieces under LevelRoot and the unit root as JSON in PlayerPrefs under the name.
+    /// </summary>
+    void SaveLevel(string name)
+    {
+        List<SaveUnit> units = new List<SaveUnit>();
+        foreach (Transform root in new Transform[] { levelRoot.transform, unitRoot.transform })
+        {
+            for (int i = 0; i < root.childCount; i++)
+            {
+                Transform piece = root.GetChild(i);
+                Vector3 euler = piece.rotation.eulerAngles;
+                bool userLine = piece.name.StartsWith("userLine");
+                units.Add(new SaveUnit { prefab = userLine ? "userLine" : piece.name.Replace("(Clone)", ""), length = userLine ? piece.childCount - 1 : 0,
+                    x = piece.position.x, y = piece.position.y, z = piece.position.z, rx = euler.x, ry = euler.y, rz = euler.z });
+            }
+        }
+        PlayerPrefs.SetString(name, JsonMapper.ToJson(units));
+    }
+
+    /// <summary>
+    /// Puts back the pieces saved under the name, each made as its button makes it.
+    /// </summary>
     void LoadPrefab(string name)
     {
+        GameObject[] prefabs = { turn8, turn3, turn1, line50, line30, line15, line6, line3, lineNode, cross };
+        foreach (SaveUnit unit in JsonMapper.ToObject<List<SaveUnit>>(PlayerPrefs.GetString(name)))
+        {
+            if (unit.prefab == "userLine")
+            {
+                CreatUserNode(unit.length);
+                StopCoroutine(controller.tempCor);
+            }
+            else
+            {
+                CreatNewNode(System.Array.Find(prefabs, prefab => prefab.name == unit.prefab));
+            }
+            currentObj.transform.position = new Vector3((float)unit.x, (float)unit.y, (float)unit.z);
+            currentObj.transform.rotation = Quaternion.Euler((float)unit.rx, (float)unit.ry, (float)unit.rz);
+        }
     }
 }
