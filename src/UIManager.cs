@@ -261,7 +261,12 @@ public class UIManager : MonoBehaviour
     /// </summary>
     void LoadPrefab(string name)
     {
+        if (!PlayerPrefs.HasKey(name))
+        {
+            return;
+        }
         GameObject[] prefabs = { turn8, turn3, turn1, line50, line30, line15, line6, line3, lineNode, cross };
+        List<GameObject> loaded = new List<GameObject>();
         foreach (SaveUnit unit in JsonMapper.ToObject<List<SaveUnit>>(PlayerPrefs.GetString(name)))
         {
             if (unit.prefab == "userLine")
@@ -275,6 +280,22 @@ public class UIManager : MonoBehaviour
             }
             currentObj.transform.position = new Vector3((float)unit.x, (float)unit.y, (float)unit.z);
             currentObj.transform.rotation = Quaternion.Euler((float)unit.rx, (float)unit.ry, (float)unit.rz);
+            loaded.Add(currentObj);
         }
+        StartCoroutine(PlaceLoaded(loaded));
+    }
+
+    /// <summary>
+    /// A new piece starts held (DragObj.Start); loaded pieces are set down once their Start has run.
+    /// </summary>
+    System.Collections.IEnumerator PlaceLoaded(List<GameObject> pieces)
+    {
+        yield return null;
+        foreach (GameObject piece in pieces)
+        {
+            piece.GetComponent<DragObj>().isActive = 0;
+        }
+        controller.dragObj = null;
+        currentObj = null;
     }
 }

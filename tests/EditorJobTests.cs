@@ -115,6 +115,10 @@ public class EditorJobTests : HostTest
         Assert.NotNull(Go("LevelRoot/line3(Clone)"));
         Assert.Equal(line, Go("UnitRoot/userLine9").transform.position);
         Assert.Equal(10, Go("UnitRoot/userLine9").transform.childCount);
+        Assert.Null(Controller.dragObj);
+        Run("click " + Canvas + "line6Btn", "type " + Canvas + "loadPage/loadNameInput b", "click " + Canvas + "load", "click " + Canvas + "loadPage/loadConfirmButton", "wait 0.1");
+        Assert.NotNull(Go("UnitRoot/userLine9"));
+        Assert.False(Active(Canvas + "loadPage"));
     }
 
     [Fact]
