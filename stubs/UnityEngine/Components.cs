@@ -152,7 +152,7 @@ namespace UnityEngine
         static void Set(string key, string value)
         {
             Data[key] = value;
-            File.WriteAllText(file, JsonSerializer.Serialize(Data));
+            File.WriteAllText(file, JsonSerializer.Serialize(Data, new JsonSerializerOptions { Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping }));
         }
 
         public static bool HasKey(string key) { return Data.ContainsKey(key); }

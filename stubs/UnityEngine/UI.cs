@@ -68,7 +68,7 @@ namespace UnityEngine.EventSystems
         int pointerFrame = -1;
 
         /// <summary>True in a frame in which a pointer event went to a UI object.</summary>
-        public bool IsPointerOverGameObject() { return pointerFrame == EngineLoop.frame + 1; }
+        public bool IsPointerOverGameObject() { return pointerFrame == EngineLoop.frame; }
 
         public void PointerDown(GameObject target) { Send<IPointerDownHandler>(target, h => h.OnPointerDown(new PointerEventData())); }
         public void PointerUp(GameObject target) { Send<IPointerUpHandler>(target, h => h.OnPointerUp(new PointerEventData())); }
