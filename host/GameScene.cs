@@ -59,9 +59,7 @@ public static class GameScene
         Obj("SDKManager").AddComponent<SDKManager>();
 
         GameObject maskPage = Ui("CanvasMaskPage");
-        GameMaskLogic maskLogic = maskPage.AddComponent<GameMaskLogic>();
-        GameMaskView maskView = maskPage.AddComponent<GameMaskView>();
-        maskLogic.view = maskView;
+        GameMaskView maskView = View<GameMaskLogic, GameMaskView>(maskPage);
         maskView.mask = Img("mask", maskPage.transform);
         maskView.mask.color = Clear;
         maskView.loading = Ui("loading", maskPage.transform).transform;
@@ -81,9 +79,7 @@ public static class GameScene
     static Transform MainPage(Transform parent)
     {
         GameObject page = Ui("MainPage", parent);
-        MainPageLogic logic = page.AddComponent<MainPageLogic>();
-        MainPageView v = page.AddComponent<MainPageView>();
-        logic.view = v;
+        MainPageView v = View<MainPageLogic, MainPageView>(page);
         Transform t = page.transform;
 
         // The chapter wheel: nine options around a circle; the sibling order gives the chapter number.
@@ -148,9 +144,7 @@ public static class GameScene
     static Transform SelectPage(Transform parent)
     {
         GameObject page = Ui("SelectPage", parent);
-        SelectLogic logic = page.AddComponent<SelectLogic>();
-        SelectView v = page.AddComponent<SelectView>();
-        logic.view = v;
+        SelectView v = View<SelectLogic, SelectView>(page);
         v.itemRoot = Ui("itemRoot", page.transform).transform;
         v.backBtn = Btn("backBtn", page.transform, -400, 850);
         // The item prefab: a button with its level name and three stars.
@@ -165,9 +159,7 @@ public static class GameScene
     static Transform GamePage(Transform parent, Transform levelRoot, GameEntry entry)
     {
         GameObject page = Ui("GamePage", parent);
-        GamePageLogic logic = page.AddComponent<GamePageLogic>();
-        GamePageView v = page.AddComponent<GamePageView>();
-        logic.view = v;
+        GamePageView v = View<GamePageLogic, GamePageView>(page);
         Transform t = page.transform;
 
         // The tuning panel: four inputs, their current values and the reload button.
@@ -223,9 +215,7 @@ public static class GameScene
     static Transform GameOverPage(Transform parent)
     {
         GameObject page = Ui("GameOverPage", parent);
-        GameOverPageLogic logic = page.AddComponent<GameOverPageLogic>();
-        GameOverPageView v = page.AddComponent<GameOverPageView>();
-        logic.view = v;
+        GameOverPageView v = View<GameOverPageLogic, GameOverPageView>(page);
         v.backBtn = Btn("backBtn", page.transform, -450, 850);
 
         v.winPage = Ui("winPage", page.transform).transform;
@@ -253,9 +243,7 @@ public static class GameScene
     static Transform BackgroundPage()
     {
         GameObject page = Ui("CanvasBG");
-        GameBgLogic logic = page.AddComponent<GameBgLogic>();
-        GameBgView v = page.AddComponent<GameBgView>();
-        logic.view = v;
+        GameBgView v = View<GameBgLogic, GameBgView>(page);
         v.rollingBG = Img("rollingBG", page.transform).transform;
         v.tweenkleGroup = Group("tweenkleGroup", page.transform, "twinkle", 5);
         v.levelBG = Img("levelBG", page.transform);

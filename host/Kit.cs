@@ -69,6 +69,15 @@ public static class Kit
         return g;
     }
 
+    /// <summary>A page's Logic and View on one object, the Logic's view field set as the inspector would.</summary>
+    public static V View<L, V>(GameObject page) where L : Component, new() where V : Component, new()
+    {
+        L logic = page.AddComponent<L>();
+        V view = page.AddComponent<V>();
+        typeof(L).GetField("view").SetValue(logic, view);
+        return view;
+    }
+
     public static GameObject Asset(GameObject go)
     {
         EngineLoop.MakeAsset(go);

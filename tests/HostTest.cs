@@ -37,10 +37,10 @@ public abstract class HostTest
     protected static bool Active(string path) { GameObject go = Go(path); return go != null && go.activeInHierarchy; }
 
     /// <summary>A tap at the object's screen point.</summary>
-    protected static string TapOn(string path, string command = "tap")
+    protected static string TapOn(string path)
     {
         Vector3 s = Camera.main.WorldToScreenPoint(Go(path).transform.position);
-        return Run(command + " " + s.x + " " + s.y);
+        return Run("tap " + s.x + " " + s.y);
     }
 
     /// <summary>Saved stars, as an earlier play would have left them.</summary>
