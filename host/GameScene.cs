@@ -299,12 +299,6 @@ public static class GameScene
             if (Resources.Load(table) is TextAsset text)
                 foreach (Match m in Regex.Matches(text.text, "\"picture\"\\s*:\\s*\"([^\"]+)\""))
                     pictures.Add(m.Groups[1].Value);
-        if (pictures.Count == 0)
-        {
-            for (int i = 1; i <= 10; i++) pictures.Add((1000 + i).ToString());
-            for (int i = 1; i <= 6; i++) pictures.Add((2000 + i).ToString());
-            for (int c = 3; c <= 9; c++) pictures.Add((c * 1000 + 1).ToString());
-        }
         return pictures;
     }
 }

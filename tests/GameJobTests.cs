@@ -69,7 +69,7 @@ public class GameJobTests : HostTest
         StartGame();
         Run("click " + Main + "SelectLevelGroup/option2", "wait 1");
         Transform items = Go(Select + "itemRoot").transform;
-        Assert.Equal(6, items.childCount);
+        Assert.Equal(10, items.childCount);
         Assert.Equal("2004", items.GetChild(3).name);
         Assert.Equal("Level 2001", TextOf(Select + "itemRoot/2001/name"));
         Assert.Equal("star2", SpriteOf(Select + "itemRoot/2001/stars/star3"));

@@ -33,7 +33,7 @@ public class RuleTests : HostTest
 
         Assert.Equal(1002, LevelPlayerData.GetNextLevel(1001).id);
         Assert.Null(LevelPlayerData.GetNextLevel(1010));
-        Assert.Null(LevelPlayerData.GetNextLevel(3001));
+        Assert.Null(LevelPlayerData.GetNextLevel(9001));
 
         GameData.currentStarsNum = 29;
         Assert.False(LevelPlayerData.isBigLevelUnlock(2));
