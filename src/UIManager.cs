@@ -271,6 +271,7 @@ public class UIManager : MonoBehaviour
         {
             if (unit.prefab == "userLine")
             {
+                if (unit.length < 8) continue; // CreatUserNode makes no such line, as the create button makes none
                 CreatUserNode(unit.length);
                 StopCoroutine(controller.tempCor);
             }

@@ -103,6 +103,7 @@ public class EditorJobTests : HostTest
         Run("click " + Canvas + "turn8Btn", "wait 0.1", "key D", "wait 0.1", "tap 300 300", "wait 0.1");
         Run("click " + Canvas + "line3Btn", "wait 0.1", "mouse 900 1500", "wait 0.1", "tap 900 1500", "wait 0.1");
         Run("type " + Canvas + "lengthInput 9", "click " + Canvas + "creatBtn", "wait 0.1", "mouse 200 1700", "wait 0.1", "tap 200 1700", "wait 0.1");
+        Run("type " + Canvas + "lengthInput 8", "click " + Canvas + "creatBtn", "wait 0.1", "scroll -1", "mouse 700 700", "wait 0.1", "tap 700 700", "wait 0.1");
         Vector3 turn = Go("LevelRoot/turn8(Clone)").transform.position, line = Go("UnitRoot/userLine9").transform.position;
         Run("click " + Canvas + "save", "type " + Canvas + "savePage/nameInput a", "click " + Canvas + "savePage/confirmButton", "wait 0.1");
         Assert.False(Active(Canvas + "savePage"));
@@ -115,6 +116,7 @@ public class EditorJobTests : HostTest
         Assert.NotNull(Go("LevelRoot/line3(Clone)"));
         Assert.Equal(line, Go("UnitRoot/userLine9").transform.position);
         Assert.Equal(10, Go("UnitRoot/userLine9").transform.childCount);
+        Assert.Equal(1, Go("UnitRoot").transform.childCount); // the line shortened to 7 is left out, as the create button leaves it
         Assert.Null(Controller.dragObj);
         Run("click " + Canvas + "line6Btn", "type " + Canvas + "loadPage/loadNameInput b", "click " + Canvas + "load", "click " + Canvas + "loadPage/loadConfirmButton", "wait 0.1");
         Assert.NotNull(Go("UnitRoot/userLine9"));
