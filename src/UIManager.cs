@@ -271,8 +271,9 @@ public class UIManager : MonoBehaviour
         {
             if (unit.prefab == "userLine")
             {
-                if (unit.length < 8) continue; // CreatUserNode makes no such line, as the create button makes none
+                GameObject previous = currentObj;
                 CreatUserNode(unit.length);
+                if (currentObj == previous) continue; // CreatUserNode made no line (too short), as for the create button
                 StopCoroutine(controller.tempCor);
             }
             else
