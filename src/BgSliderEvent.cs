@@ -7,7 +7,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Turns the level-group wheel about Z from drags on this object. The statics are shared with
-/// EventHelper, so both objects turn the same wheel and share one glide.
+/// EventHelper, so both objects turn the same wheel and share one glide. The glide runs on the main
+/// page's logic, so whichever of them is pressed or dragged next can stop it.
 /// </summary>
 public class BgSliderEvent : MonoBehaviour, IPointerUpHandler, IDragHandler, IPointerDownHandler {
     public static float sliderSensitivity = .08f;
@@ -35,10 +36,10 @@ public class BgSliderEvent : MonoBehaviour, IPointerUpHandler, IDragHandler, IPo
         GameData.mainPageLogic.ProgressTextGroupFade();
 
         if(cor != null){
-            StopCoroutine(cor);
+            GameData.mainPageLogic.StopCoroutine(cor);
             cor = null;
         }
-        cor = StartCoroutine (SlideALittleBit (sliderSensitivity));
+        cor = GameData.mainPageLogic.StartCoroutine (SlideALittleBit (sliderSensitivity));
 
     }
 
@@ -86,7 +87,7 @@ public class BgSliderEvent : MonoBehaviour, IPointerUpHandler, IDragHandler, IPo
 
     public void OnDrag(PointerEventData eventData){
         if (cor != null) {
-            StopCoroutine (cor);
+            GameData.mainPageLogic.StopCoroutine (cor);
         }
         mouseAxisChangePerFrame = eventData.delta.x;
 
@@ -98,13 +99,13 @@ public class BgSliderEvent : MonoBehaviour, IPointerUpHandler, IDragHandler, IPo
             }
         }
 
-        if (currentSelectLevelGroupRotationZ < 40) {
+        else if (currentSelectLevelGroupRotationZ < 40) {
             if (eventData.delta.x < 0) {
                 currentSelectLevelGroupRotationZ += -(moveSensitivity / 10.0f) * eventData.delta.x;
             }
         }
 
-        if (currentSelectLevelGroupRotationZ <= 149f && currentSelectLevelGroupRotationZ >= 40) {
+        else if (currentSelectLevelGroupRotationZ <= 149f && currentSelectLevelGroupRotationZ >= 40) {
             currentSelectLevelGroupRotationZ += -(moveSensitivity / 10.0f) * eventData.delta.x;
         }
 
@@ -117,7 +118,7 @@ public class BgSliderEvent : MonoBehaviour, IPointerUpHandler, IDragHandler, IPo
         // Zeroed on press so a tap without a drag glides zero frames.
         mouseAxisChangePerFrame = 0f;
         if (cor != null) {
-            StopCoroutine (cor);
+            GameData.mainPageLogic.StopCoroutine (cor);
             cor = null;
         }
 

@@ -24,10 +24,10 @@ public class EventHelper : MonoBehaviour, IPointerUpHandler, IDragHandler, IPoin
         GameData.mainPageLogic.ProgressTextGroupFade();
 
         if(BgSliderEvent.cor != null){
-            StopCoroutine(BgSliderEvent.cor);
+            GameData.mainPageLogic.StopCoroutine(BgSliderEvent.cor);
             BgSliderEvent.cor = null;
         }
-        BgSliderEvent.cor = StartCoroutine (SlideALittleBit (BgSliderEvent.sliderSensitivity));
+        BgSliderEvent.cor = GameData.mainPageLogic.StartCoroutine (SlideALittleBit (BgSliderEvent.sliderSensitivity));
 
     }
 
@@ -71,7 +71,7 @@ public class EventHelper : MonoBehaviour, IPointerUpHandler, IDragHandler, IPoin
     public void OnDrag(PointerEventData eventData){
 		isDrag = true;
         if (BgSliderEvent.cor != null) {
-            StopCoroutine (BgSliderEvent.cor);
+            GameData.mainPageLogic.StopCoroutine (BgSliderEvent.cor);
             BgSliderEvent.cor = null;
         }
         // Only the final drag event's delta survives, so the glide follows the last movement, not
@@ -84,13 +84,13 @@ public class EventHelper : MonoBehaviour, IPointerUpHandler, IDragHandler, IPoin
             }
         }
 
-        if (BgSliderEvent.currentSelectLevelGroupRotationZ < 40) {
+        else if (BgSliderEvent.currentSelectLevelGroupRotationZ < 40) {
             if (eventData.delta.x < 0) {
                 BgSliderEvent.currentSelectLevelGroupRotationZ += -(BgSliderEvent.moveSensitivity / 10.0f) * eventData.delta.x;
             }
         }
 
-        if (BgSliderEvent.currentSelectLevelGroupRotationZ <= 149f && BgSliderEvent.currentSelectLevelGroupRotationZ >= 40) {
+        else if (BgSliderEvent.currentSelectLevelGroupRotationZ <= 149f && BgSliderEvent.currentSelectLevelGroupRotationZ >= 40) {
             BgSliderEvent.currentSelectLevelGroupRotationZ += -(BgSliderEvent.moveSensitivity / 10.0f) * eventData.delta.x;
         }
 
@@ -102,7 +102,7 @@ public class EventHelper : MonoBehaviour, IPointerUpHandler, IDragHandler, IPoin
     public void OnPointerDown(PointerEventData eventData){
         BgSliderEvent.mouseAxisChangePerFrame = 0f;
         if (BgSliderEvent.cor != null) {
-            StopCoroutine (BgSliderEvent.cor);
+            GameData.mainPageLogic.StopCoroutine (BgSliderEvent.cor);
             BgSliderEvent.cor = null;
         }
 

@@ -230,11 +230,10 @@ public class GameData : MonoBehaviour
             });
             sdkManager.ShowPolyFullVideo(videoActionID, (a,b) =>
             {
-                // This callback does not close the wait mask, unlike the callbacks in the branch
-                // above.
                 if (!isCallBack)
                 {
                     isCallBack = true;
+                    maskLogic.CloseWaitMask();
                     gamePageLogic.view.backBtn.transform.localScale = Vector3.zero;
                     StartCoroutine(GameObject.Find("CanvasBG").GetComponent<GameBgLogic>().WinAni(int.Parse(levelName), levelProgress));
                 }               

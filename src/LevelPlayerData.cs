@@ -191,11 +191,10 @@ public class LevelPlayerData
 
     public static Level GetNextLevel(int currentLevelID)
     {
-        // Takes the text before the first '0' as the chapter, e.g. 3005 gives "3". The id must
-        // have a '0' after the chapter digit and the chapter must have levels, or levelData is
-        // null.
-        string currentBigLevel=currentLevelID.ToString().Split('0')[0];
-        Level levelData = GetCurrentMaxLevel(int.Parse(currentBigLevel));
+        // The chapter is the thousands, e.g. 3005 gives 3. The chapter must have levels, or
+        // levelData is null.
+        int currentBigLevel=currentLevelID / 1000;
+        Level levelData = GetCurrentMaxLevel(currentBigLevel);
 
         if (currentLevelID == levelData.id)
         {

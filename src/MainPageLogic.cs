@@ -18,6 +18,7 @@ using UnityEngine.UI;
     public Coroutine meteroC;
     public Coroutine arrowC;
     public List<Coroutine> newTipCoroutineList;
+    Dictionary<Transform, float> newTipRestZ = new Dictionary<Transform, float>();
     public List<Coroutine> lightBgCoroutineList;
     public List<Coroutine> lineCoroutineList;
     public List<GameObject> moveLightPool;
@@ -586,7 +587,9 @@ using UnityEngine.UI;
 
     public IEnumerator PlayNewTipAni(Transform newTip,float intervalTime)
     {
-        float currentZ = newTip.transform.localRotation.eulerAngles.z;
+        // The angle is taken before the tip's first swing, so a restart mid-swing swings about it.
+        if (!newTipRestZ.ContainsKey(newTip)) newTipRestZ.Add(newTip, newTip.transform.localRotation.eulerAngles.z);
+        float currentZ = newTipRestZ[newTip];
         while (true)
         {
             newTip.DOLocalRotate(new Vector3(0, 0,currentZ+15), intervalTime);

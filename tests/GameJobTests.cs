@@ -38,6 +38,10 @@ public class GameJobTests : HostTest
         Assert.True(Go(Main + "SelectLevelGroup").transform.rotation.eulerAngles.z > dragged + 1);
         Run("drag " + Main + "wheelArea 200 5", "wait 1");
         Assert.Equal(40, Go(Main + "SelectLevelGroup").transform.rotation.eulerAngles.z, 1);
+        Run("drag " + Main + "SelectLevelGroup/option1 -60 2", "press " + Main + "SelectLevelGroup/option2");
+        float held = Go(Main + "SelectLevelGroup").transform.rotation.eulerAngles.z;
+        Run("wait 1");
+        Assert.Equal(held, Go(Main + "SelectLevelGroup").transform.rotation.eulerAngles.z, 2); // a press on another group stops the glide
     }
 
     [Fact]

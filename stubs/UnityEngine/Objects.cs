@@ -129,7 +129,8 @@ namespace UnityEngine
     {
         internal bool awake, live, started;
         public Coroutine StartCoroutine(IEnumerator routine) { return EngineLoop.StartCoroutine(this, routine); }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
+        /// <summary>As in the engine, only a coroutine that this behaviour started is stopped.</summary>
+        public void StopCoroutine(Coroutine routine) { if (routine != null && routine.owner == this) routine.done = true; }
     }
 
     public class Transform : Component
