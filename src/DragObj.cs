@@ -145,12 +145,13 @@ public class DragObj : MonoBehaviour
         angle.text = temp.ToString("0.0")+"°";
     }
     /// <summary>
-    /// Layout from CreatUserNode: plain segments, three red end segments, then p1 and p2.
-    /// childCount - 6 is the last plain segment.
+    /// Layout from CreatUserNode: three red end segments, plain segments, three red end segments,
+    /// then p1 and p2. childCount - 6 is the last plain segment; below 3 no plain one is left.
     /// </summary>
     public void SubLength()
     {
       int temp= transform.childCount - 6;
+        if (temp < 3) return;
         Destroy(transform.GetChild(temp).gameObject);
 
         // Destroy is deferred to the end of the frame, so these indices still count the removed

@@ -74,8 +74,8 @@ public class UIManager : MonoBehaviour
     {
         UIUtil.BtnRegister(creatBtn, () =>
         {
-            // int.Parse throws on empty or non-numeric input, and nothing is created.
-            CreatUserNode(int.Parse(lengthInput.text));
+            // Empty or non-numeric input creates nothing, as a length under 8 does.
+            if (int.TryParse(lengthInput.text, out int length)) CreatUserNode(length);
         });
         turn8Btn.onClick.AddListener(() =>
         {
@@ -83,14 +83,11 @@ public class UIManager : MonoBehaviour
         });
         turn3Btn.onClick.AddListener(() =>
         {
-           // This does not touch currentObj, so an earlier unplaced piece is left in the scene.
-           GameObject temp= Instantiate(turn3, new Vector3(creatPostion.x, turn3.transform.position.y, creatPostion.z), turn3.transform.rotation);
-            temp.transform.SetParent(levelRoot.transform);
+            CreatNewNode(turn3);
         });
         turn1Btn.onClick.AddListener(() =>
         {
-            GameObject temp = Instantiate(turn1, new Vector3(creatPostion.x, turn1.transform.position.y, creatPostion.z), turn1.transform.rotation);
-            temp.transform.SetParent(levelRoot.transform);
+            CreatNewNode(turn1);
         });
         line50Btn.onClick.AddListener(() =>
         {
@@ -220,8 +217,8 @@ public class UIManager : MonoBehaviour
         // p2 marks the far tip. Example: length 8 gives z = 0.89 + 7 * 0.2 = 2.29.
         p2.transform.localPosition = new Vector3(-0.75f, 7.87f, 0.89f+(length-1)*0.2f);
 
-        // Stored in the controller so the next click can stop the follow coroutine.
-        controller.tempCor = StartCoroutine(totalRoot.GetComponent<DragObj>().objMove());
+        // Started on the controller and stored there, so its next click can stop the follow coroutine.
+        controller.tempCor = controller.StartCoroutine(totalRoot.GetComponent<DragObj>().objMove());
         totalRoot.transform.localScale = Vector3.one;
     }
  
@@ -274,7 +271,7 @@ public class UIManager : MonoBehaviour
                 GameObject previous = currentObj;
                 CreatUserNode(unit.length);
                 if (currentObj == previous) continue; // CreatUserNode made no line (too short), as for the create button
-                StopCoroutine(controller.tempCor);
+                controller.StopCoroutine(controller.tempCor);
             }
             else
             {

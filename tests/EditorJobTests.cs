@@ -15,9 +15,11 @@ public class EditorJobTests : HostTest
     public void PieceButtons_MakePiecesAtTheCreatePosition()
     {
         StartEditor();
-        Run("click " + Canvas + "turn8Btn", "wait 0.1", "click " + Canvas + "turn3Btn", "wait 0.1");
+        Run("click " + Canvas + "turn8Btn", "wait 0.1");
         Assert.Equal(new Vector3(0, 8, 0), Go("LevelRoot/turn8(Clone)").transform.position);
-        Assert.NotNull(Go("LevelRoot/turn3(Clone)"));
+        Run("click " + Canvas + "turn3Btn", "wait 0.1");
+        Assert.Null(Go("LevelRoot/turn8(Clone)")); // the unplaced piece gives way to the new one
+        Assert.Equal("turn3(Clone)", Get<UIManager>("GameMgr").currentObj.name);
         Assert.Equal("turn3(Clone)", Controller.dragObj.name);
     }
 
@@ -94,6 +96,9 @@ public class EditorJobTests : HostTest
         Run("scroll -1", "wait 0.1");
         Assert.Equal(11, line.childCount);
         Assert.Equal(tip + 0.2f, line.Find("p2").localPosition.z, 3);
+        Run("scroll -1", "wait 0.1", "scroll -1", "wait 0.1", "scroll -1", "wait 0.1", "scroll -1", "wait 0.1");
+        Assert.Equal(8, line.childCount); // the plain segments go, the six red ends stay
+        Assert.Equal("6", Run("count snode"));
     }
 
     [Fact]
@@ -103,8 +108,9 @@ public class EditorJobTests : HostTest
         Run("click " + Canvas + "turn8Btn", "wait 0.1", "key D", "wait 0.1", "tap 300 300", "wait 0.1");
         Run("click " + Canvas + "line3Btn", "wait 0.1", "mouse 900 1500", "wait 0.1", "tap 900 1500", "wait 0.1");
         Run("type " + Canvas + "lengthInput 9", "click " + Canvas + "creatBtn", "wait 0.1", "mouse 200 1700", "wait 0.1", "tap 200 1700", "wait 0.1");
+        Vector3 line = Go("UnitRoot/userLine9").transform.position; // where it was set down, not where the mouse goes next
         Run("type " + Canvas + "lengthInput 8", "click " + Canvas + "creatBtn", "wait 0.1", "scroll -1", "mouse 700 700", "wait 0.1", "tap 700 700", "wait 0.1");
-        Vector3 turn = Go("LevelRoot/turn8(Clone)").transform.position, line = Go("UnitRoot/userLine9").transform.position;
+        Vector3 turn = Go("LevelRoot/turn8(Clone)").transform.position;
         Run("click " + Canvas + "save", "type " + Canvas + "savePage/nameInput a", "click " + Canvas + "savePage/confirmButton", "wait 0.1");
         Assert.False(Active(Canvas + "savePage"));
 
