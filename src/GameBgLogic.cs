@@ -27,7 +27,7 @@ public class GameBgLogic : MonoBehaviour {
 
     public void SetLevelBG(int levelID)
     {
-        LevelConfig lc = LevelConfig.func_Get_hx(levelID);
+        LevelConfig lc = LevelConfig.Get(levelID);
         // Resource path is "LevelsBg0/" + picture + "_a".
         string url = "LevelsBg0/" + lc.picture+"_a";
         UIUtil.SetImage(view.levelBG,url);

@@ -63,7 +63,7 @@ public class GameOverPageLogic : MonoBehaviour
             UIUtil.BtnRegister(view.reBtn_win, () => { OnReBtn_winClick(); });
 
             // levelName must parse as an int or int.Parse throws.
-            LevelConfig levelConfig = LevelConfig.func_Get_hx(int.Parse(levelName));
+            LevelConfig levelConfig = LevelConfig.Get(int.Parse(levelName));
             view.winText.text = levelConfig.des;
             view.nameText.text = levelConfig.levelName;
             SetLevelIcon(levelConfig.picture);

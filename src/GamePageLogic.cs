@@ -214,7 +214,7 @@ public class GamePageLogic : MonoBehaviour
             Image star = view.starGroup.GetChild(i).GetComponent<Image>();
             UIUtil.SetImage(star, "Images/GamePageUI/star1");
         }
-        LevelConfig config = LevelConfig.func_Get_hx(int.Parse(levelID));
+        LevelConfig config = LevelConfig.Get(int.Parse(levelID));
         GameObject level = Instantiate(Resources.Load<GameObject>("Levels/" + config.picture));
         level.transform.SetParent(GameData.allLevel.levelRoot);
         level.transform.position = new Vector3(0, 0, 0);

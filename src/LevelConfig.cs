@@ -23,12 +23,12 @@ public class LevelConfig : MonoBehaviour
         }
     }
 
-    public static void func_Read_hx()
+    public static void Read()
     {
         TextAsset jsonStr = Resources.Load("JsonConfig/LevelConfig") as TextAsset;
         Load(jsonStr.text);
     }
-    public static void func_Read_hx_English()
+    public static void ReadEnglish()
     {
         TextAsset jsonStr = Resources.Load("JsonConfig/LevelConfig_En") as TextAsset;
         Load(jsonStr.text);
@@ -53,7 +53,7 @@ public class LevelConfig : MonoBehaviour
     /// <summary>
     /// Returns null for an unknown id, and LoadLevel then throws when it reads picture.
     /// </summary>
-    public static LevelConfig func_Get_hx(int id)
+    public static LevelConfig Get(int id)
     {
         LevelConfig item = null;
         if (allConfig.TryGetValue(id, out item))
@@ -69,7 +69,7 @@ public class LevelConfig : MonoBehaviour
     /// </summary>
     /// <param name="id"></param>
     /// <returns></returns>
-    public static bool func_IsLegion_hx(int id)
+    public static bool Contains(int id)
     {
         if (allConfig.ContainsKey(id))
         {

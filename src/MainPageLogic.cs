@@ -56,7 +56,7 @@ using UnityEngine.UI;
      
               // The level config has to be loaded before LoadAllLevelPlayerData, which iterates
               // LevelConfig.AllConfig.
-              LevelConfig.func_Read_hx();
+              LevelConfig.Read();
            
            
            
@@ -64,7 +64,7 @@ using UnityEngine.UI;
         else
         {
            
-            LevelConfig.func_Read_hx_English();
+            LevelConfig.ReadEnglish();
         }
         LevelPlayerData.LoadAllLevelPlayerData();
 

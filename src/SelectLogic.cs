@@ -30,7 +30,7 @@ public class SelectLogic : MonoBehaviour
             item.name = levelID;
             item.transform.SetParent(view.itemRoot);
             item.transform.localScale = Vector3.one;
-            item.transform.Find("name").GetComponent<Text>().text = LevelConfig.func_Get_hx(id).levelName;
+            item.transform.Find("name").GetComponent<Text>().text = LevelConfig.Get(id).levelName;
             Transform stars = item.transform.Find("stars");
             for (int j = 0; j < stars.childCount; j++)
             {

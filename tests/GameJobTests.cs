@@ -14,7 +14,7 @@ public class GameJobTests : HostTest
         Assert.Equal("logo", SpriteOf(Main + "logo"));
         Assert.Equal(0, Get<Image>(Main + "logo").color.a, 2);
         Assert.Equal(1, Get<CanvasGroup>(Main + "buttons/selectBtnGroup").alpha, 2);
-        Assert.Equal("Level 1001", LevelConfig.func_Get_hx(1001).levelName);
+        Assert.Equal("Level 1001", LevelConfig.Get(1001).levelName);
         Assert.Equal("30", TextOf(Main + "starGroup/starProgress"));
         Assert.Equal("30/30", TextOf(Main + "progressTextRoot/progress1/progressText"));
         Assert.Equal("menu02_a", SpriteOf(Main + "SelectLevelGroup/option2"));

@@ -12,8 +12,8 @@ public class RuleTests : HostTest
     {
         LevelConfig.Load("{\"id\":\"1001\",\"levelName\":\"a\",\"des\":\"\",\"picture\":\"1001\"}\n\n  \r\n{\"id\":\"1002\",\"levelName\":\"b\",\"des\":\"\",\"picture\":\"1002\"}\n");
         Assert.Equal(2, LevelConfig.AllConfig.Count);
-        Assert.Equal("b", LevelConfig.func_Get_hx(1002).levelName);
-        Assert.Null(LevelConfig.func_Get_hx(1003));
+        Assert.Equal("b", LevelConfig.Get(1002).levelName);
+        Assert.Null(LevelConfig.Get(1003));
         Assert.Throws<ArgumentException>(() => LevelConfig.Load("{\"id\":\"1001\"}\n{\"id\":\"1001\"}"));
     }
 
