@@ -139,17 +139,17 @@ public class EventHelper : MonoBehaviour, IPointerUpHandler, IDragHandler, IPoin
             Debug.Log("677");
             GameData.sdkManager.sdkRoot.CloseIconAd_Self();
 
-            LevelPlayerData.Level isFirstLevel = LevelPlayerData.GetPlayerProgress (bigLevelID);
+            LevelPlayerData.Level progressLevel = LevelPlayerData.GetPlayerProgress (bigLevelID);
 
 
 			// With no saved progress, or when the returned level's unlockCondition is 观看视频, the
 			// group's level list opens. Otherwise that level starts directly by its id.
-			if (isFirstLevel == null || isFirstLevel.unlockCondition == LevelPlayerData.UnlockCondition.观看视频) {
+			if (progressLevel == null || progressLevel.unlockCondition == LevelPlayerData.UnlockCondition.观看视频) {
                 
 				GameData.mainPageLogic.GotoSelectLevelPage(bigLevelID);
 			}
 			else {
-                GameObject.Find("GameData").GetComponent<GameData>().OnStartLevel (isFirstLevel.id.ToString());
+                GameObject.Find("GameData").GetComponent<GameData>().OnStartLevel (progressLevel.id.ToString());
 			}
 				
 		});

@@ -16,7 +16,7 @@ public class Fire : MonoBehaviour
     public float timer;
     private Vector3 oldPosition;
     private Vector3 newPosition;
-    private AudioSource AudioSource;
+    private AudioSource audioSource;
     public bool isRunout;
     private GameData gameData;
     private float time;
@@ -31,9 +31,9 @@ public class Fire : MonoBehaviour
        
        
         oldPosition = transform.position;
-        AudioSource = transform.GetComponent<AudioSource>();
-        AudioSource.loop = true;
-        AudioSource.Play();
+        audioSource = transform.GetComponent<AudioSource>();
+        audioSource.loop = true;
+        audioSource.Play();
        gameData = GameObject.Find("GameData").GetComponent<GameData>();
     }
 

@@ -57,8 +57,8 @@ public class GameData : MonoBehaviour
     public static MainPageLogic mainPageLogic;
     public static SelectLogic selectLogic;
     public static TrueUIManager trueUIManager;
-    private static GameObject[] tempArray;
-    private static GameObject[] tempArray2;
+    private static GameObject[] nodeArray;
+    private static GameObject[] snodeArray;
     public static List<GameObject> DetroyObjList;
     public static List<GameObject> currentSmallFireList;
     public static int currentBigLevelID;
@@ -118,21 +118,21 @@ public class GameData : MonoBehaviour
         allNode = new List<GameObject>();
         // Nodes tagged "node" come first, then "snode"; maxNodeCount is the combined count and is
         // reset to 0 first so a failed search never keeps an old total.
-        tempArray = GameObject.FindGameObjectsWithTag("node");
-        tempArray2 = GameObject.FindGameObjectsWithTag("snode");
-        for (int i = 0; i < tempArray.Length; i++)
+        nodeArray = GameObject.FindGameObjectsWithTag("node");
+        snodeArray = GameObject.FindGameObjectsWithTag("snode");
+        for (int i = 0; i < nodeArray.Length; i++)
         {
-            allNode.Add(tempArray[i]);
+            allNode.Add(nodeArray[i]);
         }
-        for (int j = 0; j < tempArray2.Length; j++)
+        for (int j = 0; j < snodeArray.Length; j++)
         {
-            allNode.Add(tempArray2[j]);
+            allNode.Add(snodeArray[j]);
         }
         maxNodeCount = allNode.Count;
         Debug.Log("maxNodeCount:" + maxNodeCount);
     }
 
-    public void OnGameOver(string levelName, int levelProgress)
+    public void OnGameOver(string levelID, int levelProgress)
     {
         //游戏结束
         SDKManager.PolyFullVideoActionID videoActionID;      
@@ -150,9 +150,9 @@ public class GameData : MonoBehaviour
         }
 
         // The ad shows only when gameTimesAll is a multiple of 5 from 5 upward (5, 10, 15...) and
-        // the level number parses above 1005; levelName must be a plain integer string or
+        // the level number parses above 1005; levelID must be a plain integer string or
         // int.Parse throws.
-        bool showAd = gameTimesAll > 4 && gameTimesAll % 5 == 0 && int.Parse(levelName) > 1005;
+        bool showAd = gameTimesAll > 4 && gameTimesAll % 5 == 0 && int.Parse(levelID) > 1005;
 
         if (SDKManager.csjSwitch && showAd)
         {
@@ -167,7 +167,7 @@ public class GameData : MonoBehaviour
                 {
                     isCallBack = true;
                     gamePageLogic.view.backBtn.transform.localScale = Vector3.zero;
-                    StartCoroutine(GameObject.Find("CanvasBG").GetComponent<GameBgLogic>().WinAni(int.Parse(levelName), levelProgress));
+                    StartCoroutine(GameObject.Find("CanvasBG").GetComponent<GameBgLogic>().WinAni(int.Parse(levelID), levelProgress));
                 }               
             });           
             //播放全屏广告
@@ -183,7 +183,7 @@ public class GameData : MonoBehaviour
                         isCallBack = true;
                         maskLogic.CloseWaitMask();
                         gamePageLogic.view.backBtn.transform.localScale = Vector3.zero;
-                        StartCoroutine(GameObject.Find("CanvasBG").GetComponent<GameBgLogic>().WinAni(int.Parse(levelName), levelProgress));
+                        StartCoroutine(GameObject.Find("CanvasBG").GetComponent<GameBgLogic>().WinAni(int.Parse(levelID), levelProgress));
                     }               
                 },
                 //点击跳过
@@ -196,7 +196,7 @@ public class GameData : MonoBehaviour
                         isCallBack = true;
                         maskLogic.CloseWaitMask();
                         gamePageLogic.view.backBtn.transform.localScale = Vector3.zero;
-                        StartCoroutine(GameObject.Find("CanvasBG").GetComponent<GameBgLogic>().WinAni(int.Parse(levelName), levelProgress));
+                        StartCoroutine(GameObject.Find("CanvasBG").GetComponent<GameBgLogic>().WinAni(int.Parse(levelID), levelProgress));
                     }                   
                 },
                 //播放失败
@@ -207,7 +207,7 @@ public class GameData : MonoBehaviour
                         isCallBack = true;
                         maskLogic.CloseWaitMask();
                         gamePageLogic.view.backBtn.transform.localScale = Vector3.zero;
-                        StartCoroutine(GameObject.Find("CanvasBG").GetComponent<GameBgLogic>().WinAni(int.Parse(levelName), levelProgress));
+                        StartCoroutine(GameObject.Find("CanvasBG").GetComponent<GameBgLogic>().WinAni(int.Parse(levelID), levelProgress));
                     }                    
                 }              
                 );          
@@ -225,7 +225,7 @@ public class GameData : MonoBehaviour
                 {
                     isCallBack = true;
                     gamePageLogic.view.backBtn.transform.localScale = Vector3.zero;
-                    StartCoroutine(GameObject.Find("CanvasBG").GetComponent<GameBgLogic>().WinAni(int.Parse(levelName), levelProgress));
+                    StartCoroutine(GameObject.Find("CanvasBG").GetComponent<GameBgLogic>().WinAni(int.Parse(levelID), levelProgress));
                 }               
             });
             sdkManager.ShowPolyFullVideo(videoActionID, (a,b) =>
@@ -235,7 +235,7 @@ public class GameData : MonoBehaviour
                     isCallBack = true;
                     maskLogic.CloseWaitMask();
                     gamePageLogic.view.backBtn.transform.localScale = Vector3.zero;
-                    StartCoroutine(GameObject.Find("CanvasBG").GetComponent<GameBgLogic>().WinAni(int.Parse(levelName), levelProgress));
+                    StartCoroutine(GameObject.Find("CanvasBG").GetComponent<GameBgLogic>().WinAni(int.Parse(levelID), levelProgress));
                 }               
             });
 
@@ -243,7 +243,7 @@ public class GameData : MonoBehaviour
         else
         {
             gamePageLogic.view.backBtn.transform.localScale = Vector3.zero;
-            StartCoroutine(GameObject.Find("CanvasBG").GetComponent<GameBgLogic>().WinAni(int.Parse(levelName), levelProgress));
+            StartCoroutine(GameObject.Find("CanvasBG").GetComponent<GameBgLogic>().WinAni(int.Parse(levelID), levelProgress));
         }
     
     }

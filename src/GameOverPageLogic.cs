@@ -43,13 +43,13 @@ public class GameOverPageLogic : MonoBehaviour
 
 
     //win or fail
-    public void ShowWinOrFailPage(string levelName, int currentLevelProgress)
+    public void ShowWinOrFailPage(string levelID, int currentLevelProgress)
     {
         // Results are ignored when the game page is no longer shown.
         if (!GameData.trueUIManager.gamePage.gameObject.activeSelf) return;
         // Recording the star count happens inside SetStarCount, so it runs before either page is
         // chosen.
-        var star = SetStarCount(currentLevelProgress, levelName);
+        var star = SetStarCount(currentLevelProgress, levelID);
 
         if (star > 0)
         {
@@ -62,8 +62,8 @@ public class GameOverPageLogic : MonoBehaviour
             UIUtil.BtnRegister(view.nextBtn_win, () => { OnNextBtn_winClick(); });
             UIUtil.BtnRegister(view.reBtn_win, () => { OnReBtn_winClick(); });
 
-            // levelName must parse as an int or int.Parse throws.
-            LevelConfig levelConfig = LevelConfig.Get(int.Parse(levelName));
+            // levelID must parse as an int or int.Parse throws.
+            LevelConfig levelConfig = LevelConfig.Get(int.Parse(levelID));
             view.winText.text = levelConfig.des;
             view.nameText.text = levelConfig.levelName;
             SetLevelIcon(levelConfig.picture);
@@ -259,7 +259,7 @@ public class GameOverPageLogic : MonoBehaviour
     /// Thresholds are checked from highest to lowest, so the best star count met wins; below the
     /// one-star threshold gives 0, which means fail.
     /// </summary>
-    public int SetStarCount(int currentLevelProgress, string levelName)
+    public int SetStarCount(int currentLevelProgress, string levelID)
     {
         int star = 0;
         if (currentLevelProgress >= GameData.three_starPercentage) { star = 3; }
@@ -267,7 +267,7 @@ public class GameOverPageLogic : MonoBehaviour
         else if (currentLevelProgress >= GameData.one_starPercentage) { star = 1; }
         else { star = 0; }
 
-        LevelPlayerData.SetLevelDataChange(levelName, star);
+        LevelPlayerData.SetLevelDataChange(levelID, star);
         return star;
     }
 
@@ -303,18 +303,17 @@ public class GameOverPageLogic : MonoBehaviour
     }
     private void OnNextBtn_winClick()
     {
-        LevelPlayerData.Level currentLevelConfig = null;
-        currentLevelConfig = LevelPlayerData.GetNextLevel(int.Parse(GameData.curentLevelID));
+        LevelPlayerData.Level nextLevel = LevelPlayerData.GetNextLevel(int.Parse(GameData.curentLevelID));
 
         // If there is no next level, or it unlocks by watching a video, this falls back to level
         // select.
-        if (currentLevelConfig == null || currentLevelConfig.unlockCondition == LevelPlayerData.UnlockCondition.观看视频)
+        if (nextLevel == null || nextLevel.unlockCondition == LevelPlayerData.UnlockCondition.观看视频)
         {
             view.backBtn.onClick.Invoke();
         }
         else
         {
-            GameObject.Find("GameData").GetComponent<GameData>().OnStartLevel(currentLevelConfig.id.ToString());
+            GameObject.Find("GameData").GetComponent<GameData>().OnStartLevel(nextLevel.id.ToString());
             GameData.trueUIManager.gameOverPage.gameObject.SetActive(false);
         }
     }

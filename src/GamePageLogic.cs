@@ -14,9 +14,9 @@ public class GamePageLogic : MonoBehaviour
     public GamePageView view;
     GameData gamedata;
 
-    Coroutine c;
-    Coroutine c2;
-    Coroutine c3;
+    Coroutine videoBtnC;
+    Coroutine tipsC;
+    Coroutine cellPhoneC;
     Coroutine arrowC;
 
     bool star1 = false;
@@ -37,7 +37,7 @@ public class GamePageLogic : MonoBehaviour
         UIUtil.BtnRegister(view.backBtn, OnBackBtnClick);
         // Only this pulse coroutine is stopped in OnDisable; the guide, arrow and star coroutines
         // keep their own handles or none.
-        c = StartCoroutine(PlayVideoAni_New(0.5f));
+        videoBtnC = StartCoroutine(PlayVideoAni_New(0.5f));
         UIUtil.BtnRegister(view.helpBtn,ShowNewManGuide_New);
         // The wait mask gives the video 6.5 seconds; if it expires first, the video is cancelled
         // and a retry tip is shown instead of granting the ignition.
@@ -99,11 +99,11 @@ public class GamePageLogic : MonoBehaviour
 
     private void OnDisable()
     {
-        if (c != null)
+        if (videoBtnC != null)
         {
-            StopCoroutine(c);
+            StopCoroutine(videoBtnC);
         }
-        c = null;
+        videoBtnC = null;
     }
 
     //显示新手引导玩法
@@ -317,11 +317,11 @@ public class GamePageLogic : MonoBehaviour
         view.newManGuideViedeo.gameObject.SetActive(true);
         // Any earlier shake loop is stopped first so two loops never fight over the same
         // transforms.
-        if (c3 != null)
+        if (cellPhoneC != null)
         {
-            StopCoroutine(c3);
+            StopCoroutine(cellPhoneC);
         }
-        c3 = StartCoroutine(CellPhoneShakeAni(0.4f));
+        cellPhoneC = StartCoroutine(CellPhoneShakeAni(0.4f));
     }
 
     //新版引导方式
@@ -345,11 +345,11 @@ public class GamePageLogic : MonoBehaviour
         }
         view.guideTips.text = tips;
         // Restarting keeps a single breathing loop on the tip text.
-        if (c2 != null)
+        if (tipsC != null)
         {
-            StopCoroutine(c2);
+            StopCoroutine(tipsC);
         }
-        c2 = StartCoroutine(TipsTextBreathAni(0.75f));
+        tipsC = StartCoroutine(TipsTextBreathAni(0.75f));
     }
 
     public IEnumerator TipsTextBreathAni(float time)
@@ -390,12 +390,12 @@ public class GamePageLogic : MonoBehaviour
     public IEnumerator CellPhoneShakeAni(float time)
     {
         Transform cellPhone = view.cellPhone;
-        Transform cha = view.cellPhone2.transform.Find("wrong");
+        Transform wrong = view.cellPhone2.transform.Find("wrong");
         Transform right = view.cellPhone3.transform.Find("right");
 
         // Zero-duration tweens reset scale and rotation at once, so every cycle starts from the
         // same pose.
-        cha.DOScale(0, 0);
+        wrong.DOScale(0, 0);
         right.DOScale(0, 0);
         cellPhone.DOLocalRotate(new Vector3(0, 0, 0), 0);
         view.cellPhone2.gameObject.SetActive(false);
@@ -411,15 +411,15 @@ public class GamePageLogic : MonoBehaviour
             yield return new WaitForSeconds(5 * time);
             cellPhone.gameObject.SetActive(false);
             view.cellPhone2.gameObject.SetActive(true);
-            cha.DOScale(0, 0);
-            cha.DOScale(1, 1);
+            wrong.DOScale(0, 0);
+            wrong.DOScale(1, 1);
             yield return new WaitForSeconds(1f);
             view.cellPhone2.gameObject.SetActive(false);
             view.cellPhone3.gameObject.SetActive(true);
             right.DOScale(0, 0);
             right.DOScale(1, 1);
             yield return new WaitForSeconds(1f);
-            cha.DOScale(0, 0);
+            wrong.DOScale(0, 0);
             right.DOScale(0, 0);
             cellPhone.DOLocalRotate(new Vector3(0, 0, 0), 0);
             view.cellPhone2.gameObject.SetActive(false);

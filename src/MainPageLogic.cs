@@ -13,7 +13,7 @@ using UnityEngine.UI;
     /// <summary>
     /// Wind coroutine; stopped and restarted in OnEnable so that only one runs.
     /// </summary>
-    public Coroutine c;
+    public Coroutine windC;
     public List<Coroutine> cList;
     public Coroutine meteroC;
     public Coroutine arrowC;
@@ -84,11 +84,11 @@ using UnityEngine.UI;
     void OnEnable()
     {
         //风飘动
-        if (c != null)
+        if (windC != null)
         {
-            StopCoroutine(c);
+            StopCoroutine(windC);
         }
-        c=StartCoroutine(windMove(40f));
+        windC=StartCoroutine(windMove(40f));
 
         //设置星星总进度
         SetTotalStarProgress();
@@ -124,10 +124,10 @@ using UnityEngine.UI;
 
     private void OnDisable()
     {
-        if (c != null)
+        if (windC != null)
         {
-            StopCoroutine(c);
-            c = null;
+            StopCoroutine(windC);
+            windC = null;
         }
 
         for (int i = 0; i < cList.Count; i++)
