@@ -133,12 +133,9 @@ public class ClickController : MonoBehaviour
     /// </summary>
     Transform FindUnit(Transform collider)
     {
-        Transform temp=null;
-
         if (collider.tag=="unit")
         {
-            temp = collider;
-            return temp;
+            return collider;
         }
         else {
             return FindUnit(collider.parent);

@@ -18,8 +18,8 @@ public class DragObj : MonoBehaviour
     void Start()
     {
         uiManager = GameObject.Find("GameMgr").GetComponent<UIManager>();
-        angle = GameObject.Find("GameMgr").GetComponent<UIManager>().angle;
-        notice = GameObject.Find("GameMgr").GetComponent<UIManager>().noticeText;
+        angle = uiManager.angle;
+        notice = uiManager.noticeText;
         pList = new List<Transform>();
         // Connection points are children named p1 to p6. Missing ones are skipped, so a piece may
         // have fewer.
@@ -69,7 +69,7 @@ public class DragObj : MonoBehaviour
         isActive = 1;
 
         ClickController controller = GameObject.Find("GameMgr").GetComponent<ClickController>();
-        controller.dragObj = GetComponent<DragObj>();
+        controller.dragObj = this;
     }
 
     public void Combine()
@@ -77,8 +77,7 @@ public class DragObj : MonoBehaviour
 
         float dis = 1000;
         Transform temp = null;
-        Vector3 posTemp;
-        posTemp = new Vector3();
+        Vector3 posTemp = new Vector3();
         Debug.Log("Count  " + pList.Count);
         for (int i = 0; i < pList.Count; i++)
         {
@@ -103,11 +102,11 @@ public class DragObj : MonoBehaviour
         if (temp != null&&dis<1.8f)
         {
             // A duration of 0 makes this a jump, not an animation.
-            transform.gameObject.transform.DOMoveX(temp.position.x - posTemp.x+transform.position.x, 0f);
-            transform.gameObject.transform.DOMoveZ(temp.position.z - posTemp.z + transform.position.z, 0f);
+            transform.DOMoveX(temp.position.x - posTemp.x+transform.position.x, 0f);
+            transform.DOMoveZ(temp.position.z - posTemp.z + transform.position.z, 0f);
             Debug.Log("ix");
             isActive = 0;
-            GetComponent<DragObj>().enabled = false;
+            enabled = false;
             Debug.Log("combine");
 
      // The notice fades in over 1 s, then out over 2.5 s.
@@ -130,9 +129,8 @@ public class DragObj : MonoBehaviour
             // keeps its own height.
             Vector3 mousePos = new Vector3(Input.mousePosition.x, Input.mousePosition.y, 22);
             Vector3 target = Camera.main.ScreenToWorldPoint(mousePos);
-            Transform newObj = transform;
-            float y = newObj.position.y;
-            newObj.transform.position = new Vector3(target.x, y, target.z);
+            float y = transform.position.y;
+            transform.position = new Vector3(target.x, y, target.z);
         }
         
     }

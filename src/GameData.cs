@@ -136,9 +136,8 @@ public class GameData : MonoBehaviour
     {
         //游戏结束
         SDKManager.PolyFullVideoActionID videoActionID;      
-        // Progress below 60 counts as failure; it matches one_starPercentage, so changing either
-        // without the other splits the two thresholds.
-        if (levelProgress < 60)
+        // Progress below one_starPercentage counts as failure, as in GameBgLogic.WinAni.
+        if (levelProgress < one_starPercentage)
         {
                soundManager.audioSource_fireRunOut.Play();           
                videoActionID = SDKManager.PolyFullVideoActionID.失败;
@@ -296,7 +295,7 @@ public class GameData : MonoBehaviour
         // Keeps the part of the ID before its first '0'; "1005" gives 1, but an ID whose second
         // digit is 0 and third is not, such as "2105", gives 21, and an ID starting with '0'
         // yields an empty string and throws.
-        currentBigLevelID = int.Parse(levelID.ToString().Split('0')[0]);
+        currentBigLevelID = int.Parse(levelID.Split('0')[0]);
         curentLevelID = levelID;
         // Nodes are collected only after the scale tween ends, so the new level's tagged nodes
         // exist in the scene; until then allNode still holds the previous level's nodes.

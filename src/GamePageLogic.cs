@@ -464,7 +464,7 @@ public class GamePageLogic : MonoBehaviour
 
     void SetScreenConfig()
     {
-        float screenRate = (float)Screen.height / (float)Screen.width;
+        float screenRate = (float)Screen.height / Screen.width;
         // Screens shorter than 1.6 height-to-width get smaller guides, so the tutorial fits.
         if(screenRate < 1.6f)
         {

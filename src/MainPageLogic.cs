@@ -646,7 +646,7 @@ using UnityEngine.UI;
     {
         // Height to width below 1.6 means a wide screen, e.g. 1024x768 gives 0.75, so the buttons
         // are scaled down and moved.
-        float tempHWR = (float)Screen.height / (float)Screen.width;
+        float tempHWR = (float)Screen.height / Screen.width;
 
         if (tempHWR < 1.6f)
         {
