@@ -104,7 +104,7 @@ public class GameOverPageLogic : MonoBehaviour
                         {
                             GameData.sdkManager.CsjCancelVideo();
                             string tips;
-                            if (GameData.systemlanguage == 6 || GameData.systemlanguage == 40) { tips = "网络延迟,请重新尝试"; } else { tips = "Network Exception,ReTry"; };
+                            if (GameData.systemlanguage == (int)SystemLanguage.Chinese || GameData.systemlanguage == (int)SystemLanguage.ChineseSimplified) { tips = "网络延迟,请重新尝试"; } else { tips = "Network Exception,ReTry"; };
                             UIUtil.ShowTips(0.5f, 1, tips);
                         });
                         GameData.sdkManager.CsjShowRewardVideo(SDKManager.CsjRewardVideoActionID.点火次数, delegate
@@ -121,7 +121,7 @@ public class GameOverPageLogic : MonoBehaviour
                         {
                             GameData.sdkManager.CsjCancelVideo();
                             string tips;
-                            if (GameData.systemlanguage == 6 || GameData.systemlanguage == 40) { tips = "网络延迟,请重新尝试"; } else { tips = "Network Exception,ReTry"; };
+                            if (GameData.systemlanguage == (int)SystemLanguage.Chinese || GameData.systemlanguage == (int)SystemLanguage.ChineseSimplified) { tips = "网络延迟,请重新尝试"; } else { tips = "Network Exception,ReTry"; };
                             UIUtil.ShowTips(0.5f, 1, tips);
                         });
 
@@ -246,7 +246,7 @@ public class GameOverPageLogic : MonoBehaviour
     public void RestartCurrentLevel()
     {
         string tips;
-        if (GameData.systemlanguage == 6 || GameData.systemlanguage == 40) { tips = "点火次数 +1"; } else { tips = "FireTime +1"; };
+        if (GameData.systemlanguage == (int)SystemLanguage.Chinese || GameData.systemlanguage == (int)SystemLanguage.ChineseSimplified) { tips = "点火次数 +1"; } else { tips = "FireTime +1"; };
         UIUtil.ShowTips(0.5f, 1, tips);
 
         GameData.remainGetFireTimes++;
@@ -383,7 +383,7 @@ public class GameOverPageLogic : MonoBehaviour
         Image failIamge = view.reBtn_fail.GetComponent<Image>();
         Image winImage_1 = view.reBtn_win.GetComponent<Image>();
         Image winImage_2 = view.nextBtn_win.GetComponent<Image>();
-        if (GameData.systemlanguage == 6 || GameData.systemlanguage == 40)
+        if (GameData.systemlanguage == (int)SystemLanguage.Chinese || GameData.systemlanguage == (int)SystemLanguage.ChineseSimplified)
         {//cn
             UIUtil.SetImage(failIamge, "Images/GameOverUI/tryAgain_cn");
             UIUtil.SetImage(winImage_1, "Images/GameOverUI/reBtn_cn");

@@ -49,9 +49,9 @@ public class GamePageLogic : MonoBehaviour
                 {
                     GameData.sdkManager.CsjCancelVideo();
                     string tips;
-                    // Language codes 40 and 6 get the Chinese text; every other value falls back
+                    // Chinese and ChineseSimplified get the Chinese text; every other value falls back
                     // to English.
-                    if (GameData.systemlanguage == 40 || GameData.systemlanguage == 6)
+                    if (GameData.systemlanguage == (int)SystemLanguage.ChineseSimplified || GameData.systemlanguage == (int)SystemLanguage.Chinese)
                     {
                         tips = "网络延迟,请重新尝试";
                     }
@@ -73,7 +73,7 @@ public class GamePageLogic : MonoBehaviour
                 {
                     GameData.sdkManager.CsjCancelVideo();
                     string tips;
-                    if (GameData.systemlanguage == 40 || GameData.systemlanguage == 6)
+                    if (GameData.systemlanguage == (int)SystemLanguage.ChineseSimplified || GameData.systemlanguage == (int)SystemLanguage.Chinese)
                     {
                         tips = "网络延迟,请重新尝试";
                     }
@@ -335,7 +335,7 @@ public class GamePageLogic : MonoBehaviour
             view.newManGuideNew.gameObject.SetActive(false);
         });
         string tips;
-        if (GameData.systemlanguage == 40 || GameData.systemlanguage == 6)
+        if (GameData.systemlanguage == (int)SystemLanguage.ChineseSimplified || GameData.systemlanguage == (int)SystemLanguage.Chinese)
         {
             tips = "点击屏幕任何位置关闭";
         }
@@ -436,7 +436,7 @@ public class GamePageLogic : MonoBehaviour
         GameData.hasGetExtraFire = true;
         view.videoBtn.gameObject.SetActive(false);
         string tips;
-        if (GameData.systemlanguage == 40 || GameData.systemlanguage == 6)
+        if (GameData.systemlanguage == (int)SystemLanguage.ChineseSimplified || GameData.systemlanguage == (int)SystemLanguage.Chinese)
         {
             tips = "点火次数 +1";
         }
@@ -452,7 +452,7 @@ public class GamePageLogic : MonoBehaviour
         // Runs in Awake, so view must already be assigned in the inspector; the field set in
         // OnEnable is not ready yet.
         Image image = view.newManGuideNew.Find("Image").GetComponent<Image>();
-        if (GameData.systemlanguage == 40 || GameData.systemlanguage == 6)
+        if (GameData.systemlanguage == (int)SystemLanguage.ChineseSimplified || GameData.systemlanguage == (int)SystemLanguage.Chinese)
         {
             UIUtil.SetImage(image, "Images/GamePageUI/jiaocheng");
         }

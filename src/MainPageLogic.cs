@@ -23,8 +23,8 @@ using UnityEngine.UI;
     public List<Coroutine> lineCoroutineList;
     public List<GameObject> moveLightPool;
     /// <summary>
-    /// Value of Application.systemLanguage cast to int; 6 and 40 select the Chinese config, logo
-    /// and texts.
+    /// Value of Application.systemLanguage cast to int; Chinese and ChineseSimplified select the
+    /// Chinese config, logo and texts.
     /// </summary>
     int language;
     private void Awake()
@@ -51,7 +51,7 @@ using UnityEngine.UI;
         //设置游戏屏幕适配
         SetScreenConfig();
         //读取各语言关卡配置
-        if ( language ==6 || language == 40)
+        if ( language == (int)SystemLanguage.Chinese || language == (int)SystemLanguage.ChineseSimplified)
         {
      
               // The level config has to be loaded before LoadAllLevelPlayerData, which iterates
@@ -393,7 +393,7 @@ using UnityEngine.UI;
     public void ShowNotice(float changeTime, float stayTime, int bigLevelID)
     {
         string temp;
-        if (GameData.systemlanguage ==6 || GameData.systemlanguage == 40)
+        if (GameData.systemlanguage == (int)SystemLanguage.Chinese || GameData.systemlanguage == (int)SystemLanguage.ChineseSimplified)
         {
             temp = " 解锁"; 
         }
@@ -419,7 +419,7 @@ using UnityEngine.UI;
     {
         Text tipText = view.noticeUnlock.Find("text").GetComponent<Text>();
   
-        if (GameData.systemlanguage == 6 || GameData.systemlanguage == 40)
+        if (GameData.systemlanguage == (int)SystemLanguage.Chinese || GameData.systemlanguage == (int)SystemLanguage.ChineseSimplified)
         {
             tipText.text = "新关卡解锁";
         }
@@ -630,7 +630,7 @@ using UnityEngine.UI;
     {
         Image temp = view.logo.GetComponent<Image> ();
 
-        if (language == 6 || language == 40)
+        if (language == (int)SystemLanguage.Chinese || language == (int)SystemLanguage.ChineseSimplified)
         {
             UIUtil.SetImage(temp, "Images/Common/logo_cn");
         }
